@@ -25,6 +25,7 @@ namespace Braderen
                 p.Start();
 
                 Close();
+                return;
             }
 
             clsL.read(clsD.pawd);

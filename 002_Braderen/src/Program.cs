@@ -15,7 +15,7 @@ namespace Braderen
             Application.SetCompatibleTextRenderingDefault(false);
             
             Form f = new ClipBraderen();
-            Application.Run(f);
+            if (!f.IsDisposed) Application.Run(f);
         }
     }
 }

@@ -2263,6 +2263,9 @@ namespace Braderen
 		/// </summary>
 		void MainForm_Shown(object sender, EventArgs e)
 		{
+			// Application.Exit in MainFormLoad has already closed the form.
+			if(IsDisposed)
+				return;
 			setTextShow("","");
 			now_state = 0;
 			//メッセージがあれば読んでみる

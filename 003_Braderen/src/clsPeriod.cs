@@ -28,6 +28,9 @@ namespace Braderen
 		
 		public void delete(int i)
 		{
+			// The year's messages are loaded first, so the rewrite keeps the other periods' ones.
+			if(htBoss[((string)FromDate[i]).Substring(0,4)]==null)
+				htBoss[((string)FromDate[i]).Substring(0,4)]=readH(((string)FromDate[i]).Substring(0,4),pawd);
 			Hashtable htBoss2=(Hashtable)htBoss[((string)FromDate[i]).Substring(0,4)];
 			if(htBoss2!=null&&htBoss2.ContainsKey(FromDate[i].ToString()+ToDate[i].ToString()))
 			{
@@ -73,7 +76,7 @@ namespace Braderen
 
 			Hashtable htBoss2=(Hashtable)htBoss[str1.Substring(0,4)];
 			if(htBoss2==null)
-				htBoss[str1.Substring(0,4)]=new Hashtable();
+				htBoss[str1.Substring(0,4)]=readH(str1.Substring(0,4),pawd);
 			((Hashtable)htBoss[((string)str1.Substring(0,4))])[str1+str2]=str4;
 			save(str1,null);
 			
@@ -174,7 +177,7 @@ namespace Braderen
 				}
 			}
 		 
-			clsFile.Write(Path.Combine(util.GetAppPath("data"),str.Substring(0,4)+".ln"),pawd,aryList,true);
+			clsFile.Write(Path.Combine(util.GetAppPath("data"),str.Substring(0,4)+".ln"),pawd,aryList,false);
 		}
 		
 		public Hashtable readH(string str,string pw)
@@ -260,8 +263,8 @@ namespace Braderen
 		{
 			cmb.Items.Clear();
 			cmb.Items.Add("");
-			// Adds entries in reverse and stops before index 0, after a leading blank item.
-			for(int i=strString.Count-1;i>0;i--)
+			// Adds entries in reverse, down to index 0, after a leading blank item.
+			for(int i=strString.Count-1;i>=0;i--)
 			{
 				cmb.Items.Add((string)strString[i]);
 			}

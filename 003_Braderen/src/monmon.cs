@@ -10,7 +10,7 @@ namespace Braderen
 {
     public class monmon
     {
-        public ArrayList DataRecords;
+        public ArrayList ary_dat;
         public ArrayList ary_dt_calendar;
         public string name;
         public int states;
@@ -22,29 +22,29 @@ namespace Braderen
         {
             name = str.Substring(0, 6);
             states = 0;
-            DataRecords = null;
+            ary_dat = null;
             ary_dt_calendar = null;
         }
         public string getPassword(string str)
         {
             string pass = null;
-            this.DataRecords = clsFile.read(Path.Combine(str, name + ".dat"), ref pass);
+            this.ary_dat = clsFile.read(Path.Combine(str, name + ".dat"), ref pass);
             return pass;
         }
-        public void ReadData(string str, string pawd)
+        public void read(string str, string pawd)
         {
             // A states value of 0 means not loaded. Later calls are ignored until chgpass puts
             // states back to 0.
             if (states == 0)
             {
                 states = 1;
-                this.DataRecords = clsFile.read(Path.Combine(str, name + ".dat"), ref pawd);
+                this.ary_dat = clsFile.read(Path.Combine(str, name + ".dat"), ref pawd);
             }
         }
         public void chgpass(string str, string newpass, string oldpass)
         {
             string pass = null;
-            this.DataRecords = clsFile.read(Path.Combine(str, name + ".dat"), ref pass);
+            this.ary_dat = clsFile.read(Path.Combine(str, name + ".dat"), ref pass);
             // The file is rewritten only when the stored password equals oldpass. states is set to
             // 2 because write saves nothing otherwise.
             if (pass.Equals(oldpass))
@@ -66,15 +66,15 @@ namespace Braderen
             // Only states 2 writes. In any other state this call does nothing.
             if (states == 2)
             {
-                clsFile.Write(Path.Combine(str, name + ".dat"), pawd, this.DataRecords, true);
+                clsFile.Write(Path.Combine(str, name + ".dat"), pawd, this.ary_dat, true);
                 ArrayList newlist = new ArrayList();
                 int i;
-                for (i = 0; i < this.DataRecords.Count; i++)
+                for (i = 0; i < this.ary_dat.Count; i++)
                 {
                     // The .dt file keeps each distinct eight-character date once, in order of
                     // first appearance. It is taken after the leading type character, so
                     // "320150301123045" gives "20150301".
-                    string ddd = ((string)this.DataRecords[i]).Substring(1, 8);
+                    string ddd = ((string)this.ary_dat[i]).Substring(1, 8);
                     if (!newlist.Contains(ddd))
                         newlist.Add(ddd);
                 }

@@ -11,7 +11,7 @@ namespace Braderen
     public class util
     {
         //暗号复号
-        public static string DecodeWithPassword(string pass, string str)
+        public static string dec(string pass, string str)
         {
             // Order matters: AddP restores the "%" escapes, then unescaping, narrowing of wide
             // characters and newline normalisation follow.
@@ -86,7 +86,7 @@ namespace Braderen
         /// gives "2015/03/01", the culture's day name, "12:30:45", "xx" and "3". Because the type
         /// is "2" or "3", ret[5] is "xx" as well.
         /// </summary>
-        public static string[] SplitDateTime(string str)
+        public static string[] getDTDT(string str)
         {
             string[] ret = new string[6];
             StringBuilder sb1 = new StringBuilder();
@@ -162,7 +162,7 @@ namespace Braderen
         }
 
 
-        public static ArrayList ReadLines(ArrayList ret, string iniFile, System.Text.Encoding enc)
+        public static ArrayList read(ArrayList ret, string iniFile, System.Text.Encoding enc)
         {
             // A read failure is only written to the console. ret is returned with whatever lines
             // were added before it.

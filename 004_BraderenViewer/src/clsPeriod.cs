@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Forms;
+using Braderen;
 using System.Collections;
 using System.IO;
 

@@ -13,7 +13,8 @@ namespace MiniBraderen
 		{
 			Application.EnableVisualStyles();
 			Application.SetCompatibleTextRenderingDefault(false);
-			Application.Run(new Form1());
+			Form1 f = new Form1();
+			if (!f.IsDisposed) Application.Run(f);
 		}
 	}
 }
