@@ -66,6 +66,7 @@ static class Ui
         try { act(); }
         finally { t.Stop(); t.Dispose(); }
         Xunit.Assert.Empty(q);
+        Xunit.Assert.DoesNotContain(Messages, s => s.StartsWith("error:") || s.StartsWith("unanswered:"));
     }
 
     public static readonly Action<Form> Yes = f => f.DialogResult = DialogResult.Yes;
