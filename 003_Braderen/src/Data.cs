@@ -140,7 +140,7 @@ namespace Braderen {
                 if (clsI.DT_From > iTime || iTime > clsI.DT_To) continue;
               }
               else {
-                if (clsI.DT_From < iTime && iTime < clsI.DT_To) continue;
+                if (clsI.DT_To < iTime && iTime < clsI.DT_From) continue;
               }
               string set_str = str.Substring(1, 4) + "/" + str.Substring(5, 2) + "/" + str.Substring(7, 2);
               DateTime dt = DateTime.ParseExact(set_str, "yyyy/MM/dd", null);

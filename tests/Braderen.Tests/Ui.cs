@@ -127,6 +127,18 @@ static class Ui
         return clsFile.read(Path.Combine(Dir, file), ref pass) ?? new ArrayList();
     }
 
+    /// <summary>The context menu now shown, found in Mono's list of tool strips.</summary>
+    public static ContextMenuStrip Menu()
+    {
+        FieldInfo fi = typeof(ToolStripManager).GetField("toolstrips", BindingFlags.Static | BindingFlags.NonPublic);
+        foreach (WeakReference w in (List<WeakReference>)fi.GetValue(null))
+        {
+            ContextMenuStrip c = w.Target as ContextMenuStrip;
+            if (c != null && c.Visible) return c;
+        }
+        return null;
+    }
+
     public static T Ctl<T>(object o, string name) { return (T)Get(o, name); }
 
     public static object Get(object o, string name)

@@ -1,0 +1,275 @@
+using System;
+using System.Collections;
+using System.Drawing;
+using System.IO;
+using System.Text;
+using System.Windows.Forms;
+using Braderen;
+using Xunit;
+
+/// <summary>The jobs of the main window, run through its handlers as a user's clicks run them.</summary>
+public class MainFormTests
+{
+    static TextBox Text(MainForm m) { return Ui.Ctl<TextBox>(m, "textBox1"); }
+
+    static string Records(string month)
+    {
+        return string.Join("|", Ui.Read("data/" + month + ".dat", "pw").ToArray());
+    }
+
+    static ArrayList Keys(MainForm m)
+    {
+        ArrayList keys = new ArrayList();
+        foreach (ListViewItem item in m.listView1.Items) keys.Add(item.Text);
+        return keys;
+    }
+
+    static void Pick(MainForm m, DateTime day)
+    {
+        Ui.Ctl<MonthCalendar>(m, "monthCalendar1").SetDate(day);
+    }
+
+    [Fact]
+    public void EntryIsWrittenUpdatedAndDeletedByBlankText()
+    {
+        Ui.Reset();
+        Ui.Seed("pw", "2001/01/02 03:04:05", "old");
+        string month = DateTime.Now.ToString("yyyyMM");
+        MainForm m = Ui.Start(Ui.Login("pw"));
+        Text(m).Text = "today's entry";
+        Ui.Click(m, "BtnSaveClick");
+        string key = m.Text;
+        Assert.StartsWith(DateTime.Now.ToString("yyyy/MM/dd"), key);
+        Assert.Equal("更新", Ui.Ctl<Button>(m, "btnAdd").Text == "更新" ? "更新" : m.listView1.FindItemWithText(key) != null ? "更新" : "");
+        Text(m).Text = "changed entry";
+        Ui.Click(m, "BtnSaveClick");
+        Ui.Stop(m);
+        Assert.Matches(@"^0\d{14}changed entry$", Records(month));
+
+        m = Ui.Start(Ui.Login("pw"));
+        Ui.Open(m, m.listView1.FindItemWithText(key).Index);
+        Text(m).Text = "";
+        Ui.Click(m, "BtnSaveClick");
+        Assert.Null(m.listView1.FindItemWithText(key));
+        Ui.Stop(m);
+        Assert.Equal("", Records(month));
+    }
+
+    [Fact]
+    public void NewEntryOnAnotherCalendarDayAsksWhichDay()
+    {
+        Ui.Reset();
+        Ui.Seed("pw", "2001/01/02 03:04:05", "old");
+        MainForm m = Ui.Start(Ui.Login("pw"));
+        Pick(m, new DateTime(2026, 6, 17));
+        Text(m).Text = "for that day";
+        Ui.Run(() => Ui.Click(m, "BtnSaveClick"), Ui.Yes);
+        Assert.Contains("2026/06/17日分の日記として登録しますか？", Ui.Messages[0]);
+        Assert.StartsWith("2026/06/17 ", m.Text);
+
+        Ui.Click(m, "btnAdd_Click");
+        Pick(m, new DateTime(2026, 6, 18));
+        Text(m).Text = "for today";
+        Ui.Run(() => Ui.Click(m, "BtnSaveClick"), Ui.No);
+        Assert.StartsWith(DateTime.Now.ToString("yyyy/MM/dd "), m.Text);
+        Assert.Equal("for today", Text(m).Text);
+        Ui.Stop(m);
+        Assert.Contains("for that day", Records("202606"));
+        Assert.Contains("for today", Records(DateTime.Now.ToString("yyyyMM")));
+    }
+
+    [Fact]
+    public void LeavingAChangedEntryAsksToSave()
+    {
+        Ui.Reset();
+        Ui.Seed("pw", "2026/01/02 03:04:05", "alpha", "2026/01/03 10:00:00", "beta");
+        MainForm m = Ui.Start(Ui.Login("pw"));
+        Ui.Open(m, 0);
+        Text(m).Text = "alpha changed";
+        Ui.Run(() => Ui.Open(m, 1), Ui.No);
+        Assert.Equal("beta", Text(m).Text);
+        Text(m).Text = "beta changed";
+        Ui.Run(() => Ui.Click(m, "btnAdd_Click"), Ui.Yes);
+        Assert.Equal(new[] { "保存しますか？", "保存しますか？" }, Ui.Messages);
+        Assert.Equal("", Text(m).Text);
+        Assert.Equal("追加", Ui.Ctl<Button>(m, "btnAdd").Text);
+        Ui.Stop(m);
+        Assert.Equal("020260102030405alpha|020260103100000beta changed", Records("202601"));
+    }
+
+    [Fact]
+    public void RangeButtonsChooseTheListedEntries()
+    {
+        Ui.Reset();
+        Ui.Seed("pw", "2026/06/17 10:00:00", "day", "2026/06/15 10:00:00", "week", "2026/06/01 10:00:00", "month",
+            "2026/04/10 10:00:00", "three months", "2025/12/10 10:00:00", "one year", "2024/01/01 10:00:00", "older");
+        MainForm m = Ui.Start(Ui.Login("pw"));
+        Pick(m, new DateTime(2026, 6, 17));
+        Assert.Equal("2026/06/17 10:00:00", m.Text);
+        int[] counts = { 6, 5, 4, 4, 3, 2, 1 };
+        for (int i = 0; i < 7; i++)
+        {
+            Ui.Ctl<RadioButton>(m, "radioButton" + (i + 1)).Checked = true;
+            Assert.Equal(counts[i], m.listView1.Items.Count);
+        }
+        Ui.Stop(m);
+        Assert.Equal(101, new clsIni().YearCnt);
+    }
+
+    [Fact]
+    public void CalendarMovesByTheRangeYearAndMonth()
+    {
+        Ui.Reset();
+        Ui.Seed("pw", "2026/06/17 10:00:00", "june", "2026/03/05 10:00:00", "march", "2025/03/05 10:00:00", "last year");
+        MainForm m = Ui.Start(Ui.Login("pw"));
+        MonthCalendar cal = Ui.Ctl<MonthCalendar>(m, "monthCalendar1");
+        Assert.Contains(new DateTime(2026, 6, 17), cal.BoldedDates);
+        Ui.Ctl<RadioButton>(m, "radioButton4").Checked = true;
+        Pick(m, new DateTime(2026, 6, 17));
+        Ui.Call(m, "brightleft_Click", Ui.Get(m, "bleft"), EventArgs.Empty);
+        Assert.Equal(new DateTime(2026, 3, 17), cal.SelectionStart);
+        Ui.Click(m, "button3_Click");
+        Assert.Equal(new DateTime(2025, 3, 17), cal.SelectionStart);
+        Assert.Equal("2025/03/05 10:00:00", Keys(m)[0]);
+        Ui.Click(m, "button4_Click");
+        Assert.Equal(new DateTime(2026, 3, 17), cal.SelectionStart);
+        ComboBox months = Ui.Ctl<ComboBox>(m, "comboBox1");
+        Assert.Equal(new object[] { "2026/06", "2026/03", "2025/03" }, new ArrayList(months.Items).ToArray());
+        months.SelectedItem = "2026/06";
+        Assert.Equal(new DateTime(2026, 6, 1), cal.SelectionStart);
+        Ui.Stop(m);
+    }
+
+    [Fact]
+    public void SortButtonReversesTheList()
+    {
+        Ui.Reset();
+        Ui.Seed("pw", "2026/01/02 03:04:05", "alpha", "2026/01/03 10:00:00", "beta");
+        MainForm m = Ui.Start(Ui.Login("pw"));
+        Assert.Equal(new[] { "2026/01/02 03:04:05", "2026/01/03 10:00:00" }, Keys(m).ToArray());
+        Ui.Click(m, "btnJUN_Click");
+        Assert.Equal("▽", Ui.Ctl<Button>(m, "btnJUN").Text);
+        Assert.Equal(new[] { "2026/01/03 10:00:00", "2026/01/02 03:04:05" }, Keys(m).ToArray());
+        Ui.Stop(m);
+    }
+
+    [Fact]
+    public void FilterBoxesNarrowTheList()
+    {
+        Ui.Reset();
+        // 2026/01/04 is a Sunday.
+        Ui.Seed("pw", "2026/01/04 23:00:00", "apple pie", "2026/01/05 08:00:00", "apple juice", "2026/01/06 12:00:00", "banana");
+        MainForm m = Ui.Start(Ui.Login("pw"));
+        Assert.Equal(3, m.listView1.Items.Count);
+        Ui.Call(m, "FilterEnter", m.filter, EventArgs.Empty);
+        m.filter.Text = "apple";
+        Assert.Equal(2, m.listView1.Items.Count);
+        Ui.Ctl<TextBox>(m, "filterX").Text = "juice";
+        Assert.Equal(new[] { "2026/01/04 23:00:00" }, Keys(m).ToArray());
+        m.filter.Text = "";
+        Ui.Ctl<TextBox>(m, "filterX").Text = "";
+
+        Ui.Ctl<TextBox>(m, "textBox3").Text = "22";
+        Ui.Ctl<TextBox>(m, "textBox2").Text = "9";
+        Ui.Ctl<CheckBox>(m, "ChkFilter").Checked = true;
+        Assert.Equal(2, m.listView1.Items.Count);
+        Ui.Ctl<CheckedListBox>(m, "checkedListBox2").SetItemChecked(0, false);
+        Ui.Call(m, "Detail_FormClosing", null, EventArgs.Empty);
+        Assert.Equal(new[] { "2026/01/05 08:00:00" }, Keys(m).ToArray());
+        Ui.Run(() => Ui.Ctl<TextBox>(m, "textBox3").Text = "x", Ui.Ok);
+        Assert.Equal(new[] { "時間フィルターには数字を入力して下さい" }, Ui.Messages);
+        Ui.Ctl<TextBox>(m, "textBox3").Text = "0";
+        Ui.Ctl<CheckBox>(m, "ChkFilter").Checked = false;
+        Ui.Stop(m);
+    }
+
+    [Fact]
+    public void PointIsSavedAndFilters()
+    {
+        Ui.Reset();
+        Ui.Seed("pw", "2026/01/02 03:04:05", "alpha", "2026/01/03 10:00:00", "beta");
+        MainForm m = Ui.Start(Ui.Login("pw"));
+        Ui.Open(m, 1);
+        Label point = Ui.Ctl<Label>(m, "lblPoint");
+        Ui.Call(m, "lblPoint_MouseDown", point, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0));
+        Ui.Call(m, "lblPoint_MouseDown", point, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0));
+        Assert.Equal("02", point.Text);
+        Ui.Click(m, "BtnSaveClick");
+        Ui.Ctl<ComboBox>(m, "filterP").Text = "2";
+        Assert.Equal(new[] { "2026/01/03 10:00:00" }, Keys(m).ToArray());
+        Ui.Ctl<ComboBox>(m, "filterP").Text = "3";
+        Assert.Empty(m.listView1.Items);
+        Ui.Ctl<ComboBox>(m, "filterP").Text = "Point";
+        Ui.Open(m, 1);
+        Assert.Equal("02", point.Text);
+        Ui.Stop(m);
+        Assert.Contains("220260103100000" + "02    beta", Records("202601"));
+    }
+
+    [Fact]
+    public void ShowWindowListsTheEntriesAndTurnsTheirOrder()
+    {
+        Ui.Reset();
+        Ui.Seed("pw", "2026/01/02 03:04:05", "alpha", "2026/01/03 10:00:00", "beta", "2025/12/03 10:00:00", "december");
+        MainForm m = Ui.Start(Ui.Login("pw"));
+        Ui.Ctl<RadioButton>(m, "radioButton5").Checked = true;
+        Pick(m, new DateTime(2026, 1, 2));
+        string first = null, turned = null, left = null;
+        Ui.Run(() => Ui.Call(m, "showBtn_import_Click", Ui.Get(m, "showBtn"), null), f =>
+        {
+            RichTextBox rt = Ui.Ctl<RichTextBox>(f, "richTextBox1");
+            first = rt.Text;
+            Ui.Click(f, "button2_Click");
+            turned = rt.Text;
+            Ui.Click(f, "bleft_Click");
+            left = rt.Text;
+            Ui.Click(f, "button1_Click");
+        });
+        Assert.True(first.IndexOf("beta") < first.IndexOf("alpha"));
+        Assert.True(turned.IndexOf("alpha") < turned.IndexOf("beta"));
+        Assert.Contains("december", left);
+        Assert.DoesNotContain("alpha", left);
+        Ui.Stop(m);
+    }
+
+    static string Png(string name, Color c)
+    {
+        string file = Path.Combine(Ui.Dir, name);
+        using (Bitmap b = new Bitmap(30, 20))
+        {
+            using (Graphics g = Graphics.FromImage(b)) g.Clear(c);
+            b.Save(file, System.Drawing.Imaging.ImageFormat.Png);
+        }
+        return file;
+    }
+
+    [Fact]
+    public void DroppedImagesAreShownViewedAndDeleted()
+    {
+        Ui.Reset();
+        Ui.Seed("pw", "2026/01/02 03:04:05", "alpha");
+        MainForm m = Ui.Start(Ui.Login("pw"));
+        Ui.Open(m, 0);
+        DataObject drop = new DataObject(DataFormats.FileDrop, new[] { Png("a.png", Color.Red), Png("b.png", Color.Blue) });
+        Ui.Call(m, "Image_DragDrop", m, new DragEventArgs(drop, 0, 0, 0, DragDropEffects.All, DragDropEffects.All));
+        Assert.Equal(2, ((ArrayList)Ui.Get(m, "imgary")).Count);
+
+        Panel panel = Ui.Ctl<Panel>(m, "panel4");
+        panel.Refresh();
+        Image shown = null;
+        Ui.Run(() => Ui.Call(m, "panel4_MouseClick", panel, new MouseEventArgs(MouseButtons.Left, 1, 3, 3, 0)),
+            f => { shown = Ui.Ctl<PictureBox>(f, "pictureBox1").Image; f.Close(); });
+        Assert.Equal(Color.Red.ToArgb(), ((Bitmap)shown).GetPixel(1, 1).ToArgb());
+
+        Ui.Call(m, "panel4_MouseClick", panel, new MouseEventArgs(MouseButtons.Right, 1, 3, 3, 0));
+        ContextMenuStrip menu = Ui.Menu();
+        Assert.Equal("保存", menu.Items[0].Text);
+        Ui.Run(() => menu.Items[1].PerformClick(), Ui.Yes);
+        menu.Close();
+        ArrayList left = ((clsData)Ui.Get(m, "clsD")).getImgList("2026/01/02 03:04:05");
+        Assert.Equal(1, left.Count);
+        Assert.Equal(Color.Blue.ToArgb(), ((Bitmap)Image.FromStream(new MemoryStream((byte[])left[0]))).GetPixel(1, 1).ToArgb());
+        Ui.Stop(m);
+        Assert.StartsWith("120260102030405", Records("202601"));
+    }
+}
