@@ -165,7 +165,7 @@ namespace Braderen
 						monmon mon = new monmon(Path.GetFileName(file));
 						// A .dat file is taken only if its password matches the diary's. Otherwise
 						// it is left in place and reported, so it is tried again on every start.
-						string pass = mon.getPassword(clsI.strImport);
+						string pass = mon.getPassword(clsI_strImport);
 						if(clsD.getPassword() == pass){
 							// The month is set before the records are added, so each record lands
 							// in that month.
@@ -1174,8 +1174,11 @@ namespace Braderen
 				monthCalendar1.UpdateBoldedDates();	//太字表示をした場合は必要
 				textBox1.Select();
 
-				if(clsI.FHeight > 0 && clsI.FWidth >0 && clsI.FX >-10 && clsI.FY>-10)
+				if(clsI.FHeight > 0 && clsI.FWidth >0 && clsI.FX >-10 && clsI.FY>-10){
+					// Manual, or Mono centres the window again after Load.
+					this.StartPosition = FormStartPosition.Manual;
 					this.SetBounds(clsI.FX,clsI.FY,clsI.FWidth,clsI.FHeight);
+				}
 
 				splitter1.SplitPosition = clsI.spWidth;
 				splitter2.SplitPosition = clsI.spWidth2;
@@ -2296,7 +2299,12 @@ namespace Braderen
 		
 		void BtnHatena_Click(object sender, EventArgs e)
 		{
-			System.Diagnostics.Process.Start("help/help.html");
+			try{
+				System.Diagnostics.Process.Start("help/help.html");
+			}catch(System.ComponentModel.Win32Exception){
+				// Mono opens no document by itself; the desktop's opener is asked instead.
+				System.Diagnostics.Process.Start("xdg-open","help/help.html");
+			}
 			
 		}
 		void monthCalendar1_Enter(object sender, EventArgs e)

@@ -273,3 +273,171 @@ public class MainFormTests
         Assert.StartsWith("120260102030405", Records("202601"));
     }
 }
+
+/// <summary>Outside programs, imports and settings of the main window.</summary>
+public class MainFormToolTests
+{
+    static TextBox Text(MainForm m) { return Ui.Ctl<TextBox>(m, "textBox1"); }
+
+    /// <summary>A paint tool for Braderen.ini: it notes its argument and draws into a PNG.</summary>
+    static string Tool()
+    {
+        string tool = Path.Combine(Ui.Dir, "draw.sh");
+        File.WriteAllText(tool, "#!/bin/sh\necho \"$1\" >> \"" + Ui.Dir + "/tool.log\"\ncase \"$1\" in *.png) sleep 1; convert \"$1\" -fill red -draw 'rectangle 0,0 9,9' \"$1\";; esac\n");
+        System.Diagnostics.Process.Start("chmod", "+x " + tool).WaitForExit();
+        File.Delete(Path.Combine(Ui.Dir, "tool.log"));
+        clsIni ini = new clsIni();
+        ini.strTool = tool;
+        ini.end();
+        return Path.Combine(Ui.Dir, "tool.log");
+    }
+
+    static string Wait(string file, string text)
+    {
+        for (int i = 0; i < 100; i++)
+        {
+            if (File.Exists(file) && File.ReadAllText(file).Contains(text)) break;
+            System.Threading.Thread.Sleep(100);
+        }
+        return File.Exists(file) ? File.ReadAllText(file) : "";
+    }
+
+    [Fact]
+    public void DrawingIsStoredWithTheEntryAndBadgesOpenInTheTool()
+    {
+        Ui.Reset();
+        Ui.Seed("pw", "2026/01/02 03:04:05", "alpha");
+        string log = Tool();
+        MainForm m = Ui.Start(Ui.Login("pw"));
+        Ui.Open(m, 0);
+        Ui.Click(m, "btnImage_Click");
+        string work = Path.Combine(Ui.Dir, "work.png");
+        Assert.True(File.Exists(work));
+        DateTime made = File.GetLastWriteTime(work);
+        Wait(log, "work.png");
+        for (int i = 0; i < 100 && File.GetLastWriteTime(work) == made; i++) System.Threading.Thread.Sleep(100);
+        System.Threading.Thread.Sleep(500);
+        Ui.Click(m, "BtnSaveClick");
+        ArrayList imgs = ((clsData)Ui.Get(m, "clsD")).getImgList("2026/01/02 03:04:05");
+        Assert.Equal(1, imgs.Count);
+        Bitmap b = (Bitmap)Image.FromStream(new MemoryStream((byte[])imgs[0]));
+        Assert.Equal(Color.Red.ToArgb(), b.GetPixel(1, 1).ToArgb());
+        Assert.Equal(Color.White.ToArgb(), b.GetPixel(100, 100).ToArgb());
+
+        Ui.Click(m, "pictureM_Click");
+        Ui.Click(m, "pictureT_Click");
+        string tools = Wait(log, Path.Combine("t", "03.bmp"));
+        Assert.Contains(Path.Combine(Ui.Dir, "img", "m", "01.bmp"), tools);
+        Assert.Contains(Path.Combine(Ui.Dir, "img", "t", "03.bmp"), tools);
+        Ui.Stop(m);
+        Assert.False(File.Exists(work));
+    }
+
+    [Fact]
+    public void StockPhrasesAreAddedInsertedAndRemoved()
+    {
+        Ui.Reset();
+        Ui.Seed("pw", "2026/01/02 03:04:05", "alpha");
+        MainForm m = Ui.Start(Ui.Login("pw"));
+        Ui.Open(m, 0);
+        TextBox t = Text(m);
+        KeyEventArgs ctrlT = new KeyEventArgs(Keys.Control | Keys.T);
+        t.Text = "よろしく alpha";
+        t.Select(0, 4);
+        Ui.Call(m, "textBox1_KeyDown", t, ctrlT);
+        Ui.Stop(m, Ui.No);
+        Assert.Equal(new object[] { "よろしく" }, new clsIni().aryHanko.ToArray());
+
+        m = Ui.Start(Ui.Login("pw"));
+        Ui.Open(m, 0);
+        t = Text(m);
+        t.Select(0, 0);
+        Ui.Call(m, "textBox1_KeyDown", t, ctrlT);
+        ContextMenuStrip menu = Ui.Menu();
+        menu.Items[0].PerformClick();
+        menu.Close();
+        Assert.Equal("alphaよろしく", t.Text);
+        t.Select(5, 4);
+        Ui.Call(m, "textBox1_KeyDown", t, ctrlT);
+        Ui.Stop(m, Ui.No);
+        Assert.Empty(new clsIni().aryHanko);
+    }
+
+    [Fact]
+    public void ImportFoldersAreTakenInAtStart()
+    {
+        Ui.Reset();
+        Ui.Seed("PW", "2026/01/02 03:04:05", "alpha");
+        string import = Path.Combine(Ui.Dir, "import"), import2 = Path.Combine(Ui.Dir, "import2");
+        Directory.CreateDirectory(import);
+        Directory.CreateDirectory(import2);
+        File.WriteAllText(Path.Combine(import, "memo.txt"), "テキストの取り込み\r\n二行目", Encoding.GetEncoding("Shift_JIS"));
+        clsFile.Write(Path.Combine(import, "202001.dat"), "PW", new ArrayList { "020200101120000from a dat" }, true);
+        clsFile.Write(Path.Combine(import, "202002.dat"), "other", new ArrayList { "020200201120000wrong password" }, true);
+        File.WriteAllText(Path.Combine(import2, "20200305101112.txt"), "PWNAME DATE IMPORT%21");
+        File.WriteAllText(Path.Combine(import2, "20200306101112.txt"), "XXNOT MINE");
+        clsFile.Write(Path.Combine(import2, "202004.dat"), "PW", new ArrayList { "020200401120000second folder dat" }, true);
+        clsIni ini = new clsIni();
+        ini.txtImpFileName = import2;
+        ini.end();
+
+        MainForm m = null;
+        Ui.Run(() => m = new MainForm(), Ui.Ok, Ui.Ok);
+        Assert.Equal(new[] { "202002.datのパスワードが不正です。", "20200306101112.txtのパスワードは異なります。" }, Ui.Messages);
+        Assert.Equal(new[] { "202002.dat" }, Array.ConvertAll(Directory.GetFiles(import), Path.GetFileName));
+        Assert.Equal(new[] { "20200306101112.txt" }, Array.ConvertAll(Directory.GetFiles(import2), Path.GetFileName));
+        m.Dispose();
+
+        string now = DateTime.Now.ToString("yyyyMM");
+        string all = "";
+        foreach (string month in new[] { "202001", "202003", "202004", now })
+            all += string.Join("|", Ui.Read("data/" + month + ".dat", "PW").ToArray()) + "|";
+        Assert.Contains("020200101120000from a dat", all);
+        Assert.Contains("020200305101112NAME DATE IMPORT!", all);
+        Assert.Contains("020200401120000second folder dat", all);
+        Assert.Contains("テキストの取り込み\r\n二行目\r\n", all);
+    }
+
+    [Fact]
+    public void WindowSettingsAreKeptAcrossARestart()
+    {
+        Ui.Reset();
+        Ui.Seed("pw", "2026/01/02 03:04:05", "alpha");
+        MainForm m = Ui.Start(Ui.Login("pw"));
+        m.SetBounds(10, 20, 900, 650);
+        Ui.Ctl<Splitter>(m, "splitter1").SplitPosition = 250;
+        Ui.Ctl<Splitter>(m, "splitter2").SplitPosition = 120;
+        m.listView1.Columns[1].Width = 90;
+        Ui.Ctl<RadioButton>(m, "radioButton4").Checked = true;
+        Ui.Stop(m);
+
+        m = Ui.Start(Ui.Login("pw"));
+        Assert.Equal(new Rectangle(10, 20, 900, 650), m.Bounds);
+        Assert.Equal(250, Ui.Ctl<Splitter>(m, "splitter1").SplitPosition);
+        Assert.Equal(120, Ui.Ctl<Splitter>(m, "splitter2").SplitPosition);
+        Assert.Equal(90, m.listView1.Columns[1].Width);
+        Assert.True(Ui.Ctl<RadioButton>(m, "radioButton4").Checked);
+        Ui.Stop(m);
+    }
+
+    [Fact]
+    public void HelpButtonOpensTheHelpPage()
+    {
+        Ui.Reset();
+        Ui.Seed("pw", "2026/01/02 03:04:05", "alpha");
+        // The browser opener is replaced by one that notes the page it is given.
+        string opener = Path.Combine(Ui.Dir, "opener");
+        Directory.CreateDirectory(opener);
+        File.WriteAllText(Path.Combine(opener, "xdg-open"), "#!/bin/sh\ncat \"$1\" > \"" + Ui.Dir + "/opened.html\"\n");
+        System.Diagnostics.Process.Start("chmod", "+x " + opener + "/xdg-open").WaitForExit();
+        File.Delete(Path.Combine(Ui.Dir, "opened.html"));
+        string path = Environment.GetEnvironmentVariable("PATH");
+        Environment.SetEnvironmentVariable("PATH", opener + ":" + path);
+        Environment.CurrentDirectory = Ui.Dir;
+        MainForm m = Ui.Start(Ui.Login("pw"));
+        try { Ui.Click(m, "BtnHatena_Click"); }
+        finally { Environment.SetEnvironmentVariable("PATH", path); }
+        Assert.Contains("<title>Braderen ヘルプ</title>", Wait(Path.Combine(Ui.Dir, "opened.html"), "</html>"));
+        Ui.Stop(m);
+    }
+}
