@@ -216,14 +216,13 @@ namespace Braderen {
       }
     }
     /// <summary>
-    /// Does nothing when the slot is already filled, so newPath is set only on the first load of
-    /// each badge.
+    /// Sets newPath to the badge file, and loads the badge only when the slot is still empty.
     /// </summary>
     public static void setImg(ref Image img, string str, string TorM, ref string newPath) {
-      if (img != null)return;
       string tmpPath = util.GetAppPath("img");
       newPath = Path.Combine(tmpPath, TorM);
       newPath = Path.Combine(newPath, str + ".bmp");
+      if (img != null)return;
       // A badge file is drawn only once; later runs reuse the file already on disk.
       if (!File.Exists(newPath)) {
         Directory.CreateDirectory(tmpPath);

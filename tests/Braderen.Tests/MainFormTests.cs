@@ -306,7 +306,7 @@ public class MainFormToolTests
     public void DrawingIsStoredWithTheEntryAndBadgesOpenInTheTool()
     {
         Ui.Reset();
-        Ui.Seed("pw", "2026/01/02 03:04:05", "alpha");
+        Ui.Seed("pw", "2026/01/02 03:04:05", "alpha", "2026/02/02 14:00:00", "beta");
         string log = Tool();
         MainForm m = Ui.Start(Ui.Login("pw"));
         Ui.Open(m, 0);
@@ -324,6 +324,9 @@ public class MainFormToolTests
         Assert.Equal(Color.Red.ToArgb(), b.GetPixel(1, 1).ToArgb());
         Assert.Equal(Color.White.ToArgb(), b.GetPixel(100, 100).ToArgb());
 
+        // The badges clicked are those of the entry shown, after another month's were shown.
+        Ui.Open(m, 1);
+        Ui.Open(m, 0);
         Ui.Click(m, "pictureM_Click");
         Ui.Click(m, "pictureT_Click");
         string tools = Wait(log, Path.Combine("t", "03.bmp"));

@@ -28,7 +28,9 @@ public class PasswordTests
         Ui.Seed("pw1", "2026/01/02 03:04:05", "kept");
         byte[] before = File.ReadAllBytes(Path.Combine(Ui.Dir, "data/202601.dat"));
 
-        MainForm m = Ui.Start(Ui.Login("bad"), Ui.Ok);
+        // Run as Program.Main runs it, so the quit of Application.Exit ends this loop only.
+        MainForm m = null;
+        Ui.OnOwnThread(() => Ui.Run(() => Application.Run(m = new MainForm()), Ui.Login("bad"), Ui.Ok));
 
         Assert.True(m.IsDisposed);
         Assert.Contains("パスワードが違います", Ui.Messages);

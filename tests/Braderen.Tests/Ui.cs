@@ -110,6 +110,21 @@ static class Ui
         m.Dispose();
     }
 
+    /// <summary>Runs act on a thread of its own, as a program's main thread.</summary>
+    public static void OnOwnThread(Action act)
+    {
+        Exception error = null;
+        System.Threading.Thread t = new System.Threading.Thread(() =>
+        {
+            try { act(); }
+            catch (Exception e) { error = e; }
+        });
+        t.SetApartmentState(System.Threading.ApartmentState.STA);
+        t.Start();
+        t.Join();
+        if (error != null) throw new Exception(error.Message, error);
+    }
+
     /// <summary>Writes entries with the program's own classes: key "yyyy/MM/dd HH:mm:ss" and text.</summary>
     public static void Seed(string pass, params string[] keyText)
     {
