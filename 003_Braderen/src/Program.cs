@@ -10,8 +10,8 @@ namespace Braderen
         [STAThread]
         public static void Main(String[] args)
         {
-            // Processes are matched by name only. More than one means another instance is running,
-            // so none is started.
+            // Processes are matched by name, and under Mono by the program file they run. More than
+            // one means another instance is running, so none is started.
             if (Process.GetProcessesByName(Process.GetCurrentProcess().ProcessName).Length + countMono() <= 1)   // 如果进程数为1，则没有重复运行
             {
                 Application.Run(new MainForm());

@@ -40,7 +40,7 @@ public class MainFormTests
         Ui.Click(m, "BtnSaveClick");
         string key = m.Text;
         Assert.StartsWith(DateTime.Now.ToString("yyyy/MM/dd"), key);
-        Assert.Equal("更新", Ui.Ctl<Button>(m, "btnAdd").Text == "更新" ? "更新" : m.listView1.FindItemWithText(key) != null ? "更新" : "");
+        Assert.NotNull(m.listView1.FindItemWithText(key));
         Text(m).Text = "changed entry";
         Ui.Click(m, "BtnSaveClick");
         Ui.Stop(m);
