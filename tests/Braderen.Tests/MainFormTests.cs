@@ -424,6 +424,22 @@ public class MainFormToolTests
     }
 
     [Fact]
+    public void SecondStartIsRefused()
+    {
+        Ui.Reset();
+        System.Diagnostics.Process first = System.Diagnostics.Process.Start(
+            new System.Diagnostics.ProcessStartInfo("mono", Path.Combine(Ui.Dir, "Braderen.exe")) { UseShellExecute = false });
+        try
+        {
+            System.Threading.Thread.Sleep(1000);
+            System.Reflection.MethodInfo main = typeof(MainForm).Assembly.GetType("Braderen.Program").GetMethod("Main");
+            Ui.Run(() => main.Invoke(null, new object[] { new string[0] }), Ui.Ok);
+            Assert.Equal(new[] { "多重起動はできません。" }, Ui.Messages);
+        }
+        finally { first.Kill(); }
+    }
+
+    [Fact]
     public void HelpButtonOpensTheHelpPage()
     {
         Ui.Reset();
