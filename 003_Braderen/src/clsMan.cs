@@ -186,11 +186,16 @@ namespace Braderen
 		{
 			pawd=oldpass;
 			load();
-			// Flags every record "2" so save() rewrites every group's memo file under the new
-			// password.
+			// Loads every group's memos and flags every record "2" so save() rewrites every
+			// group's memo file under the new password; the image files are re-keyed too.
 			for(int i=ary_State_Key_filter_name.Count,j=0;j<i;j++)
 			{
+				loadMemo(ary_State_Key_filter_name[j].ToString().Substring(1));
 				ary_State_Key_filter_name[j]="2"+ary_State_Key_filter_name[j].ToString().Substring(1);
+			}
+			foreach(string img in Directory.GetFiles(saveDir,"*.img"))
+			{
+				clsImg.chgpass(Path.GetFileName(img),newpass,oldpass);
 			}
 			pawd=newpass;
 			save();

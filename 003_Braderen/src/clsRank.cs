@@ -60,6 +60,7 @@ namespace Braderen {
       for (int i = 0; i < fileR.Count; i++) {
         string key = fileR[i].ToString().Substring(0, 6);
         hsdata.Add(key, readfile(key));
+        hssave[key] = 1;
       }
       pawd = newpass;
       saveR = true;

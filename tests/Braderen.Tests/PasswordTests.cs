@@ -50,6 +50,19 @@ public class PasswordTests
         p.read("pw1");
         p.AddData("2026/01/01", "2026/01/31", "january", "msg");
         p.end();
+        clsRank r = new clsRank(null);
+        r.read("pw1");
+        r.setRank("2026/01/02 03:04:05", 1, "best");
+        r.end();
+        clsMan c = new clsMan(new Form(), new ListBox(), new TextBox(), null);
+        c.read("pw1");
+        string taro = c.add("", "Taro", "Taro", "friends", "likes apples");
+        c.save();
+        string img = Path.Combine(Ui.Dir, "face.png");
+        File.WriteAllBytes(img, new byte[] { 1, 2, 3 });
+        clsImage ci = new clsImage(Path.Combine(Ui.Dir, "profile"));
+        ci.setPass("pw1");
+        ci.save(img, taro);
 
         Ui.Stop(Ui.Start(Ui.Login("pw1", "pw2")));
 
@@ -62,6 +75,15 @@ public class PasswordTests
         MainForm m = Ui.Start(Ui.Login("pw2"));
         Assert.Equal("2026/01/02 03:04:05", m.listView1.Items[0].Text);
         Ui.Stop(m);
+
+        r = new clsRank(null);
+        r.read("pw2");
+        Assert.Equal(new[] { "20260102030405" }, r.getRankList("best").ToArray());
+        c = new clsMan(new Form(), new ListBox(), new TextBox(), null);
+        c.read("pw2");
+        Assert.Equal("likes apples", c.getMemo(taro));
+        ci.setPass("pw2");
+        Assert.Equal(new byte[] { 1, 2, 3 }, (byte[])Assert.Single(ci.getImgList(taro)));
     }
 
     [Fact]
