@@ -1262,21 +1262,24 @@ namespace Braderen
 			if(intt == 0){
 				return;
 			}
+			int from, to;
 			try{
-				clsI.DT_From = int.Parse(textBox3.Text);}catch{
+				from = int.Parse(textBox3.Text);}catch{
 				MessageBox.Show("時間フィルターには数字を入力して下さい");
 				return;
 			}
 			try{
-				clsI.DT_To = int.Parse(textBox2.Text);}catch{
+				to = int.Parse(textBox2.Text);}catch{
 				MessageBox.Show("時間フィルターには数字を入力して下さい");
 				return;
 			}
-			if(clsI.DT_From <0 || clsI.DT_From >23)
+			if(from <0 || from >23)
 				MessageBox.Show("時間フィルターには0～23を入力して下さい");
-			else if(clsI.DT_To <0 || clsI.DT_To >23)
+			else if(to <0 || to >23)
 				MessageBox.Show("時間フィルターには0～23を入力して下さい");
 			else{
+				clsI.DT_From = from;
+				clsI.DT_To = to;
 				clsI.isDetail = ChkFilter.Checked;
 				// Text boxes are still unchanged at this point. int.Parse above throws on empty
 				// text, so these defaults apply only on paths where that check did not return

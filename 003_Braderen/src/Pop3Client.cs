@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Net.Sockets;
 using System.Text;
+using System.Text.RegularExpressions;
 
 namespace Braderen
 {
@@ -45,21 +46,21 @@ namespace Braderen
                         naka.Append("\r\n");
                     }
                     // The first empty line ends the headers. Every line after it is body text, and
-                    // the header checks still run on those lines.
+                    // the Date, Subject and encoding checks run only on the header lines.
                     if (!partNaka && msg[i].Length == 0)
                     {
                         partNaka = true;
                     }
 
-                    if (msg[i].StartsWith("Date:"))
+                    if (!partNaka && msg[i].StartsWith("Date:"))
                     {
                         string strtmp = msg[i].Substring("Date:" .Length);
                         strtmp = strtmp.Trim();
-                        // Only the first 25 characters are parsed, e.g. "Sat, 01 Sep 2007
-                        // 00:00:00", which drops the zone. A shorter value throws.
-                        dtDt = DateTime.Parse(strtmp.Substring(0, 25));
+                        // Only the part up to the time is parsed, e.g. "Sat, 01 Sep 2007 00:00:00",
+                        // which drops the zone. A value that does not parse leaves dtDt unset.
+                        DateTime.TryParse(Regex.Match(strtmp, @"^.*?\d{1,2}:\d{2}(:\d{2})?").Value, out dtDt);
                     }
-                    if (msg[i].StartsWith("Subject:"))
+                    if (!partNaka && msg[i].StartsWith("Subject:"))
                     {
                         string strTitle = msg[i].Substring("Subject:" .Length).Trim();
                         // When the subject differs, nothing is stored and deleteMails stays false,
@@ -70,7 +71,7 @@ namespace Braderen
                         // inside ReceiveData.
                         deleteMails = true;
                     }
-                    if (msg[i].StartsWith("Content-Transfer-Encoding:"))
+                    if (!partNaka && msg[i].StartsWith("Content-Transfer-Encoding:"))
                     {
                         string strtmp = msg[i].Substring("Content-Transfer-Encoding:" .Length).Trim().ToLower();
                        if ((strtmp == "base64"))
@@ -93,6 +94,9 @@ namespace Braderen
                         }
                     }
                 }
+                // A message without the set subject is neither stored nor deleted.
+                if (!deleteMails)
+                    return;
 
                 if (bBase64)
                 {
@@ -202,6 +206,9 @@ namespace Braderen
             do
             {
                 bytes = stream.Read(buffer, 0, buffer.Length);
+                // The server closed the connection before the reply was complete.
+                if (bytes == 0)
+                    throw new IOException("Connection closed");
                 ms.Write(buffer, 0, bytes);
                 sBuffer = enc.GetString(ms.ToArray());
                 // The reply is complete when nothing more is waiting and it ends with CRLF for a

@@ -183,7 +183,7 @@ namespace Braderen
 			int ret=from + ad;
 			if(ret % 100 == 0){
 				ret =ret - 88;
-			}else if(ret % 100 == 99){
+			}else if(ret % 100 == 13){
 				ret =ret + 88;
 			}
 			return ret;

@@ -80,13 +80,14 @@ namespace Braderen
 		{
 			for(int i=0;i<FromDate.Count;i++)
 			{
-				// Matches the pair in either direction; unlike the one-argument delete, i is not
-				// stepped back, so two matching rows in a row leave the second in place.
+				// Matches the pair in either direction; as in the one-argument delete, i is stepped
+				// back after a removal, so every matching row goes.
 				if((str1.Equals(FromDate[i])&&str2.Equals(ToDate[i]))||(str2.Equals(FromDate[i])&&str1.Equals(ToDate[i])))
 				{
 					FromDate.RemoveAt(i);
 					ToDate.RemoveAt(i);
 					strString.RemoveAt(i);
+					i--;
 				}
 			}
 		}

@@ -280,6 +280,9 @@ namespace Braderen
 			if(blis)
 			{
 				int cnt_m=0;
+				// Loads the old and the new group's memo files so save() keeps their other memos.
+				loadMemo(outkey);
+				loadMemo(gr+inkey);
 				ary_State_Key_filter_name[cnt_ok]="2"+gr+inkey+name+"\t"+filter;
 				// When the group changed, the old group+key is kept so save() drops the old memo.
 				if(outkey!=gr+inkey)

@@ -47,10 +47,11 @@ namespace Braderen
 			{
 				if((str1.Equals(FromDate[i])&&str2.Equals(ToDate[i]))||(str2.Equals(FromDate[i])&&str1.Equals(ToDate[i])))
 				{
+					// The year's messages are loaded first, so the rewrite keeps the other periods' ones.
+					if(htBoss[((string)FromDate[i]).Substring(0,4)]==null)
+						htBoss[((string)FromDate[i]).Substring(0,4)]=readH(((string)FromDate[i]).Substring(0,4),pawd);
 					Hashtable htBoss2=(Hashtable)htBoss[((string)FromDate[i]).Substring(0,4)];
-					// Looks up str1+str2, so a pair given in reverse order is not removed from the
-					// message table.
-					if(htBoss2!=null&&htBoss2.ContainsKey(str1+str2))
+					if(htBoss2!=null&&htBoss2.ContainsKey(FromDate[i].ToString()+ToDate[i].ToString()))
 					{
 						htBoss2.Remove(FromDate[i].ToString()+ToDate[i].ToString());
 					}
@@ -58,6 +59,7 @@ namespace Braderen
 					FromDate.RemoveAt(i);
 					ToDate.RemoveAt(i);
 					strString.RemoveAt(i);
+					i--;
 				}
 			
 			}

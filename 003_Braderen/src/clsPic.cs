@@ -230,7 +230,8 @@ namespace Braderen {
         createImage(newPath, str, TorM);
       }
       FileStream fs = new FileStream(newPath, System.IO.FileMode.Open);
-      img = Image.FromStream(fs);
+      // A copy is kept, as an image read from a stream needs that stream while it is used.
+      using (Image src = Image.FromStream(fs)) img = new Bitmap(src);
       fs.Close();
     }
   }

@@ -59,7 +59,8 @@ namespace Braderen {
       read(oldpass);
       for (int i = 0; i < fileR.Count; i++) {
         string key = fileR[i].ToString().Substring(0, 6);
-        hsdata.Add(key, readfile(key));
+        if (!hsdata.Contains(key))
+          hsdata.Add(key, readfile(key));
         hssave[key] = 1;
       }
       pawd = newpass;

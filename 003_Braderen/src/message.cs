@@ -46,6 +46,9 @@ namespace Braderen
         {
             this.clsi = ci;
             InitializeComponent();
+            // ◀ ▶ step through the main form's list, which this view does not have.
+            this.bleft.Visible = false;
+            this.bright.Visible = false;
             this.MainAry = str;
             keyword = key;
             // show reads clsi.sortMessage, so ci must not be null.
@@ -64,6 +67,10 @@ namespace Braderen
         public message(string str, string key)
         {
             InitializeComponent();
+            // Raw text has no entries to step through or reorder.
+            this.button2.Visible = false;
+            this.bleft.Visible = false;
+            this.bright.Visible = false;
             this.show(str, key);
         }
 
@@ -137,22 +144,24 @@ namespace Braderen
             // RichTextBox keeps line breaks as a single "\n". Removing "\r" keeps indexes in str
             // equal to positions in the control.
             str = str.Replace("\r", "");
+            // The main form's filter text is marked; a form without the main form marks key.
+            string word = mf != null ? mf.filter.Text : key;
 
-            if (mf != null && mf.filter.Text.Length > 0)
+            if (word != null && word.Length > 0)
             {
                 //探索文言
                 while (true)
                 {
                     // Every occurrence of the filter text is shown in bold red. j moves past each
                     // hit, so overlapping hits are not marked.
-                    j = str.IndexOf(mf.filter.Text, j);
+                    j = str.IndexOf(word, j);
                     if (j == -1)
                         break;
-                    richTextBox1.Select(j, mf.filter.Text.Length);
+                    richTextBox1.Select(j, word.Length);
                     richTextBox1.SelectionFont = new System.Drawing.Font("MS UI Gothic", 20, System.Drawing.FontStyle.Bold);
                     richTextBox1.SelectionColor = System.Drawing.Color.Red;
 
-                    j += mf.filter.Text.Length;
+                    j += word.Length;
                 }
 
             }

@@ -276,7 +276,7 @@ namespace BraderenViewer
             {
                 i -= 88;
             }
-            else if (i % 100 == 99)
+            else if (i % 100 == 13)
             {
                 i += 88;
             }

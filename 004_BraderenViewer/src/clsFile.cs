@@ -134,7 +134,12 @@ namespace BraderenViewer
 
             ArrayList aryR = new ArrayList();
             byte[] bt = read_bin_file(file);
-            if (bt == null) return null;
+            // A missing file leaves the given password as it was.
+            if (bt == null)
+            {
+                password = psword;
+                return null;
+            }
             bt = chgb1(bt);
 
             int cnt = 0;

@@ -119,8 +119,14 @@ namespace BraderenViewer
 			this.pawd = oldpass;
 			this.load();
 			int cnt   = ary_State_Key_filter_name.Count;
-			for(int i = 0;i < cnt;i++)
+			// Each group's memo file is loaded, so save rewrites it under the new password; the
+			// image files are re-keyed too.
+			for(int i = 0;i < cnt;i++){
+				this.loadMemo(((string)ary_State_Key_filter_name[i]).Substring(1));
 				ary_State_Key_filter_name[i] = "2" + ((string)ary_State_Key_filter_name[i]).Substring(1);
+			}
+			foreach(string img in Directory.GetFiles(saveDir, "*.img"))
+				this.clsImg.chgpass(Path.GetFileName(img), newpass, oldpass);
 			this.pawd = newpass;
 			this.save();
 		}
@@ -195,6 +201,9 @@ namespace BraderenViewer
 			//プロフィールキー取得
 			if(isnew){
 				cnt    = 0;
+				// Loads the old and the new group's memo files so save keeps their other memos.
+				this.loadMemo(savekey);
+				this.loadMemo(key1 + inkey);
 				ary_State_Key_filter_name[prfcnt] = "2" + key1 + inkey + name + "\t" + filter;
 
 				// When the group changed, the old key is recorded so its memo is dropped from the

@@ -29,6 +29,9 @@ namespace BraderenViewer
 		}
 		public void delete(int i){
 			//削除
+			// The year's messages are loaded first, so the rewrite keeps the other periods' ones.
+			if(htBoss[((string)FromDate[i]).Substring(0,4)] == null)
+				htBoss[((string)FromDate[i]).Substring(0,4)] = readH(((string)FromDate[i]).Substring(0,4),pawd);
 			Hashtable hs = (Hashtable)htBoss[((string)FromDate[i]).Substring(0,4)];
 			if(hs != null && hs.ContainsKey((string)FromDate[i] + (string)ToDate[i]))
 				hs.Remove((string)FromDate[i] + (string)ToDate[i]);
@@ -40,9 +43,11 @@ namespace BraderenViewer
 		}
 		public void delete(string str1,string str2){
 			for(int i = 0;i < FromDate.Count;i ++){
-				// Matches the period in either order. After a removal the index is not adjusted.
+				// Matches the period in either order. After a removal the index steps back.
 				if(str1.Equals((string)FromDate[i]) && str2.Equals((string)ToDate[i]) || str2.Equals((string)FromDate[i]) && str1.Equals((string)ToDate[i])){
 					//削除
+					if(htBoss[((string)FromDate[i]).Substring(0,4)] == null)
+						htBoss[((string)FromDate[i]).Substring(0,4)] = readH(((string)FromDate[i]).Substring(0,4),pawd);
 					Hashtable hs = (Hashtable)htBoss[((string)FromDate[i]).Substring(0,4)];
 					if(hs != null && hs.ContainsKey((string)FromDate[i] + (string)ToDate[i]))
 						hs.Remove((string)FromDate[i] + (string)ToDate[i]);
@@ -51,6 +56,7 @@ namespace BraderenViewer
 					FromDate.RemoveAt(i);
 					ToDate.RemoveAt(i);
 					strString.RemoveAt(i);
+					i--;
 				}
 			}
 		}
@@ -131,7 +137,8 @@ namespace BraderenViewer
 					lia.Add(lde.Value);
 				}
 			}
-			clsFile.Write(Path.Combine(util.GetAppPath("data"), str.Substring(0,4)+".ln"),pawd,lia,true);
+			// Written unsorted, so each key stays before its message.
+			clsFile.Write(Path.Combine(util.GetAppPath("data"), str.Substring(0,4)+".ln"),pawd,lia,false);
 		}
 		/// <summary>
 		/// Files store keys and values alternately, so an odd count would fail on the last key.
@@ -206,8 +213,8 @@ namespace BraderenViewer
 		public void setClsPList(ComboBox cmb){
 			cmb.Items.Clear();
 			cmb.Items.Add("");
-			// Stops before index 0, so the first label is never listed.
-			for(int cnt = strString.Count-1; cnt > 0; cnt --){
+			// Adds the labels in reverse, down to index 0.
+			for(int cnt = strString.Count-1; cnt >= 0; cnt --){
 				cmb.Items.Add((string)strString[cnt].ToString());
 			}
 		}

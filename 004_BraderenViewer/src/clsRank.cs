@@ -36,7 +36,9 @@ namespace BraderenViewer
 				// Each index record begins with a six-digit list number, which is also the name of
 				// that list's data file.
 				string file = str.Substring(0,6);
-				hsdata.Add(file,readfile(file));
+				if(!hsdata.Contains(file))
+					hsdata.Add(file,readfile(file));
+				hssave[file] = 1;
 			}
 			pawd = newpass;
 			saveR = true;

@@ -91,6 +91,27 @@ public class CharacterTests
         Ui.Stop(m);
     }
 
+    /// <summary>A character moved before any memo was read keeps the memos of both groups.</summary>
+    [Fact]
+    public void MoveBeforeTheMemosAreReadKeepsTheOthers()
+    {
+        Ui.Reset();
+        clsMan c = new clsMan(new Form(), new ListBox(), new TextBox(), null);
+        c.read("pw");
+        string taro = c.add("", "Taro", "Taro", "friends", "classmate");
+        string ken = c.add("", "Ken", "Ken", "family", "brother");
+        string jiro = c.add("", "Jiro", "Jiro", "family", "cousin");
+        c.save();
+        c = new clsMan(new Form(), new ListBox(), new TextBox(), null);
+        c.read("pw");
+        jiro = c.add(jiro, "Jiro", "Jiro", "friends", "cousin");
+        c.save();
+
+        c = new clsMan(new Form(), new ListBox(), new TextBox(), null);
+        c.read("pw");
+        Assert.Equal(new[] { "classmate", "brother", "cousin" }, new[] { c.getMemo(taro), c.getMemo(ken), c.getMemo(jiro) });
+    }
+
     [Fact]
     public void DeletedCharacterIsGoneAfterARestart()
     {

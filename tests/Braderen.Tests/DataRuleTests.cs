@@ -1,3 +1,5 @@
+extern alias mini;
+extern alias mail;
 using System;
 using System.Collections;
 using System.IO;
@@ -117,6 +119,33 @@ public class DataRuleTests
         Assert.Equal(1, d.getRank("2026/01/02 06:00:00", ref folder, ref point));
         Assert.Equal("12", point);
         Assert.Equal("ranked", d.getData("2026/01/02 05:00:00"));
+    }
+
+    static string[] Sorted(ArrayList l)
+    {
+        string[] s = (string[])l.ToArray(typeof(string));
+        Array.Sort(s);
+        return s;
+    }
+
+    /// <summary>
+    /// Around a December every part's calendar takes November and the next January, and
+    /// MiniBraderen's two months from a January are that January and the December before.
+    /// </summary>
+    [Fact]
+    public void MonthsStepOverTheTurnOfTheYear()
+    {
+        Ui.Reset();
+        Ui.Seed("pw", "2026/11/05 10:00:00", "november", "2026/12/24 10:00:00", "december", "2027/01/02 10:00:00", "january");
+        string[] days = { "20261105", "20270102" };
+        Assert.Equal(days, Sorted(new clsData(new clsIni(), null).getList2("20261224")));
+        Assert.Equal(days, Sorted(new mini::Braderen.clsData().getList2("20261224")));
+        Assert.Equal(days, Sorted(new BraderenViewer.clsData(new BraderenViewer.clsIni(), null).getList2("20261224")));
+        Assert.Equal(days, Sorted(new mail::Braderen.clsData(new mail::Braderen.clsIni()).getList2("20261224")));
+
+        mini::Braderen.clsData mini = new mini::Braderen.clsData();
+        mini.setMonth("202701", 2);
+        Assert.Equal(new[] { "20261224100000december", "20270102100000january" }, Sorted(mini.getList("")));
     }
 
     [Fact]

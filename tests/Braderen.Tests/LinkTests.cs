@@ -93,11 +93,13 @@ public class LinkTests
         Ui.Seed("pw", A, "alpha", B, "beta");
         clsLink l = new clsLink();
         l.read("pw");
+        // Linked from both entries, so the pair is stored in both directions.
         l.AddData(A, B, "");
+        l.AddData(B, A, "");
         l.end();
         MainForm m = Ui.Start(Ui.Login("pw"));
         Ui.Open(m, 0);
-        Assert.Equal(new[] { "編集", B }, Links(m));
+        Assert.Equal(new[] { "編集", B, B }, Links(m));
         Edit(m, f =>
         {
             Ui.Ctl<ListBox>(f, "listLink").SelectedItem = B;

@@ -176,8 +176,11 @@ public class MainFormTests
         Ui.Ctl<CheckedListBox>(m, "checkedListBox2").SetItemChecked(0, false);
         Ui.Call(m, "Detail_FormClosing", null, EventArgs.Empty);
         Assert.Equal(new[] { "2026/01/05 08:00:00" }, Keys(m).ToArray());
+        // A refused hour keeps the settings in force.
+        Ui.Run(() => Ui.Ctl<TextBox>(m, "textBox3").Text = "30", Ui.Ok);
+        Assert.Equal(22, ((clsIni)Ui.Get(m, "clsI")).DT_From);
         Ui.Run(() => Ui.Ctl<TextBox>(m, "textBox3").Text = "x", Ui.Ok);
-        Assert.Equal(new[] { "時間フィルターには数字を入力して下さい" }, Ui.Messages);
+        Assert.Equal(new[] { "時間フィルターには0～23を入力して下さい", "時間フィルターには数字を入力して下さい" }, Ui.Messages);
         Ui.Ctl<TextBox>(m, "textBox3").Text = "0";
         Ui.Ctl<CheckBox>(m, "ChkFilter").Checked = false;
         Ui.Stop(m);
@@ -230,6 +233,27 @@ public class MainFormTests
         Assert.Contains("december", left);
         Assert.DoesNotContain("alpha", left);
         Ui.Stop(m);
+    }
+
+    /// <summary>The list and text views mark their key word and offer no button that needs the main window.</summary>
+    [Fact]
+    public void ListAndTextViewsMarkTheirKey()
+    {
+        Ui.Reset();
+        message list = new message(new ArrayList { "2026/01/02(金)  03:04:05\r\n\r\nan apple a day" }, "apple", new clsIni());
+        foreach (message f in new[] { list, new message("an apple a day", "apple") })
+        {
+            f.Show();
+            // Mono keeps text colours only once the box is shown, so the view is drawn again.
+            if (f == list) Ui.Call(f, "show");
+            else Ui.Call(f, "show", "an apple a day", "apple");
+            RichTextBox rt = Ui.Ctl<RichTextBox>(f, "richTextBox1");
+            rt.Select(rt.Text.Replace("\r", "").IndexOf("apple"), 5);
+            Assert.Equal(Color.Red, rt.SelectionColor);
+            Assert.False(Ui.Ctl<Button>(f, "bleft").Visible || Ui.Ctl<Button>(f, "bright").Visible);
+            Assert.Equal(f == list, Ui.Ctl<Button>(f, "button2").Visible);
+            f.Close();
+        }
     }
 
     static string Png(string name, Color c)

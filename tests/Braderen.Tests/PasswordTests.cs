@@ -86,6 +86,22 @@ public class PasswordTests
         Assert.Equal(new byte[] { 1, 2, 3 }, (byte[])Assert.Single(ci.getImgList(taro)));
     }
 
+    /// <summary>A folder list already read when the password changes is re-keyed with the rest.</summary>
+    [Fact]
+    public void ReadFolderListIsReKeyed()
+    {
+        Ui.Reset();
+        clsRank r = new clsRank(null);
+        r.read("pw1");
+        r.setRank("2026/01/02 03:04:05", 1, "best");
+        r.end();
+        r.getRankList("best");
+        r.chgpass("pw2", "pw1");
+        r = new clsRank(null);
+        r.read("pw2");
+        Assert.Equal(new[] { "20260102030405" }, r.getRankList("best").ToArray());
+    }
+
     [Fact]
     public void TimeChangeMovesTheEntryWithItsLinks()
     {

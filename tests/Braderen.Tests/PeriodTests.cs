@@ -59,6 +59,33 @@ public class PeriodTests
         Ui.Stop(m);
     }
 
+    /// <summary>
+    /// Deleting by dates after a restart removes every match, in either order, with its message,
+    /// and keeps the other messages of the year.
+    /// </summary>
+    [Fact]
+    public void DeleteByDatesRemovesEveryMatchAndKeepsTheOtherMessages()
+    {
+        Ui.Reset();
+        clsPeriod p = new clsPeriod();
+        p.read("pw");
+        p.AddData("2026/01/01", "2026/01/31", "january", "cold");
+        p.AddData("2026/02/01", "2026/02/28", "february", "snow");
+        p.AddData("2026/02/01", "2026/02/28", "february", "snow");
+        p.end();
+        p = new clsPeriod();
+        p.read("pw");
+        p.delete("2026/02/28", "2026/02/01");
+        p.end();
+
+        p = new clsPeriod();
+        p.read("pw");
+        Assert.Equal("january", p.getData("2026/01/15"));
+        Assert.Equal("", p.getData("2026/02/15"));
+        Assert.Equal("cold", p.getMessage("2026/01/01", "2026/01/31"));
+        Assert.Equal("", p.getMessage("2026/02/01", "2026/02/28"));
+    }
+
     [Fact]
     public void MessagesReadBackAfterARestartAndDeletedPeriodIsGone()
     {

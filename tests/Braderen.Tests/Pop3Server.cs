@@ -53,12 +53,16 @@ public sealed class Pop3Server : IDisposable
     {
         bool jis = charset == "iso-2022-jp";
         byte[] text = Encoding.GetEncoding(charset).GetBytes(body);
-        string head = "From: a@example.com\r\nTo: u@example.com\r\nSubject: " + subject + "\r\nDate: " + date
-            + "\r\nX-Note: " + new string('x', 200) + "\r\nMIME-Version: 1.0\r\nContent-Type: text/plain; charset=\"" + charset
-            + "\"\r\nContent-Transfer-Encoding: " + (jis ? "7bit" : "base64") + "\r\n\r\n";
+        Deliver("Subject: " + subject + "\r\nDate: " + date + "\r\nMIME-Version: 1.0\r\nContent-Type: text/plain; charset=\"" + charset
+            + "\"\r\nContent-Transfer-Encoding: " + (jis ? "7bit" : "base64"), jis ? text : Encoding.ASCII.GetBytes(Convert.ToBase64String(text)));
+    }
+
+    /// <summary>Puts a mail of the given header lines and body in the Maildir.</summary>
+    public void Deliver(string headers, byte[] b)
+    {
+        string head = "From: a@example.com\r\nTo: u@example.com\r\nX-Note: " + new string('x', 200) + "\r\n" + headers + "\r\n\r\n";
         MemoryStream mail = new MemoryStream();
         byte[] h = Encoding.ASCII.GetBytes(head);
-        byte[] b = jis ? text : Encoding.ASCII.GetBytes(Convert.ToBase64String(text));
         mail.Write(h, 0, h.Length);
         mail.Write(b, 0, b.Length);
         mail.Write(new byte[] { 13, 10 }, 0, 2);

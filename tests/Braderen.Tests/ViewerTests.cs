@@ -105,6 +105,75 @@ public class ViewerTests
         Assert.NotEqual("bad", new V.clsData(ini, r).getPassword());
     }
 
+    /// <summary>
+    /// A character moved before any memo was read, and a password change after a folder list was
+    /// read, keep every memo, list and image.
+    /// </summary>
+    [Fact]
+    public void GroupMoveAndPasswordChangeKeepMemosAndLists()
+    {
+        Write();
+        V.clsIni ini = new V.clsIni();
+        V.clsMan m = new V.clsMan(ini);
+        m.read("pw");
+        string taro = m.getkey(0);
+        string img = Path.Combine(Ui.Dir, "face.png");
+        File.WriteAllBytes(img, new byte[] { 1, 2, 3 });
+        V.clsImage ci = new V.clsImage(Path.Combine(Ui.Dir, "profile"));
+        ci.setPass("pw");
+        ci.save(img, taro);
+        string hanako = m.add("", "Hanako", "Hana", "family", "sister");
+        m.save();
+        m = new V.clsMan(ini);
+        m.read("pw");
+        hanako = m.add(hanako, "Hanako", "Hana", "friends", "sister");
+        m.save();
+
+        V.clsRank r = new V.clsRank(ini);
+        r.setpass("pw");
+        r.read("pw");
+        r.getRankList("drinks");
+        r.chgpass("pw2", "pw");
+        m.chgpass("pw2", "pw");
+
+        r = new V.clsRank(ini);
+        r.setpass("pw2");
+        r.read("pw2");
+        Assert.Equal(2, r.getRankList("drinks").Count);
+        m = new V.clsMan(ini);
+        m.read("pw2");
+        Assert.Equal(new[] { "classmate", "sister" }, new[] { m.getMemo(taro), m.getMemo(hanako) });
+        ci.setPass("pw2");
+        Assert.Equal(new byte[] { 1, 2, 3 }, (byte[])Assert.Single(ci.getImgList(taro)));
+    }
+
+    /// <summary>Every period is offered, and deletes after a restart keep the other messages.</summary>
+    [Fact]
+    public void PeriodsAreAllOfferedAndDeletesKeepTheOtherMessages()
+    {
+        Ui.Reset();
+        V.clsPeriod p = new V.clsPeriod();
+        p.read("pw");
+        p.AddData("2026/01/01", "2026/01/31", "january", "cold");
+        p.AddData("2026/02/01", "2026/02/28", "february", "snow");
+        p.AddData("2026/02/01", "2026/02/28", "february", "snow");
+        p.AddData("2026/03/01", "2026/03/31", "march", "spring");
+        p.end();
+        ComboBox cmb = new ComboBox();
+        p.setClsPList(cmb);
+        Assert.Equal(new object[] { "", "march", "february", "february", "january" }, new ArrayList(cmb.Items).ToArray());
+
+        p = new V.clsPeriod();
+        p.read("pw");
+        p.delete(3);
+        p.delete("2026/02/01", "2026/02/28");
+        p.end();
+        p = new V.clsPeriod();
+        p.read("pw");
+        Assert.Equal(new object[] { "january" }, p.strString.ToArray());
+        Assert.Equal("cold", p.getMessage("2026/01/01", "2026/01/31"));
+    }
+
     static string Example(params string[] args)
     {
         TextWriter out0 = Console.Out;

@@ -135,7 +135,7 @@ namespace Braderen
 		{
 			int i = from + ad;
 			if (i % 100 == 0) i -= (100 - 12);
-			else if (i % 100 == 99) i += (100 - 12);
+			else if (i % 100 == 13) i += (100 - 12);
 			return i;
 		}
 
@@ -157,7 +157,7 @@ namespace Braderen
 			{
 				s[j] = i.ToString();
 				i--;
-				if (i % 100 == 99) i-=87; //ダイアンから移行したので一桁多いのでこうなる。
+				if (i % 100 == 0) i-=88;
 			}
 			return s;
 		}

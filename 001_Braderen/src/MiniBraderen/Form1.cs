@@ -15,6 +15,7 @@ namespace MiniBraderen {
 				p.StartInfo.FileName = wkStr;
 				p.Start();
 				this.Close();
+				return;
 			}
 			clsL.read(clsD.pawd);
 			int idx = clsL.isMessege();

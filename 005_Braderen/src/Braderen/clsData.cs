@@ -143,7 +143,7 @@ namespace Braderen
             {
                 ret = ret - 88;
             }
-            else if (ret % 100 == 99)
+            else if (ret % 100 == 13)
             {
                 ret = ret + 88;
             }

@@ -1,5 +1,6 @@
 using System;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.IO;
 using System.Net.Sockets;
 
@@ -45,17 +46,19 @@ namespace Braderen
                     }
                     else if (ary[i].Length == 0)
                         body = true;
-                    if (ary[i].StartsWith("Date:"))
+                    // 日付・件名・エンコードはヘッダー行だけから読む
+                    if (!body && ary[i].StartsWith("Date:"))
                     {
-                        dt = DateTime.Parse(ary[i].Substring(5).Trim().Substring(0,25));
+                        // 時刻までを読む（タイムゾーンは捨てる）
+                        DateTime.TryParse(Regex.Match(ary[i].Substring(5).Trim(), @"^.*?\d{1,2}:\d{2}(:\d{2})?").Value, out dt);
                     }
-                    if (ary[i].StartsWith("Subject:"))
+                    if (!body && ary[i].StartsWith("Subject:"))
                     {
                         if (ary[i].Substring("Subject:".Length).Trim() != clsI.pop3Title)
                             return;
                         deleteMails = true;
                     }
-                    if (ary[i].StartsWith("Content-Transfer-Encoding:"))
+                    if (!body && ary[i].StartsWith("Content-Transfer-Encoding:"))
                     {
                         if (ary[i].Substring("Content-Transfer-Encoding:".Length).Trim().ToLower() == "base64")
                             isBase64 = true;
@@ -67,6 +70,9 @@ namespace Braderen
                         if (lcs.Contains("iso-2022-jp")) encoding = 50220;
                     }
                 }
+                // 件名が一致しないメールは保存しない
+                if (!deleteMails)
+                    return;
                 if (isBase64)
                 {
                     byte[] bt = Convert.FromBase64String(sb.ToString());
@@ -171,6 +177,9 @@ namespace Braderen
             while (true)
             {
                 allReadBytes=stream.Read(buffer, 0, buffer.Length);
+                // 応答の途中で切断された
+                if (allReadBytes == 0)
+                    throw new IOException("Connection closed");
                 ms.Write(buffer, 0, allReadBytes);
                 result = enc.GetString(ms.ToArray());
 
