@@ -10,7 +10,7 @@ using Braderen;
 using Xunit;
 using MailForm = mail::MailBraderen.Form1;
 
-/// <summary>Diary mails fetched from a real POP3 server by FrmMail (003) and MailBraderen (005).</summary>
+/// <summary>Diary mails fetched from a real POP3 server by FrmMail and MailBraderen.</summary>
 public class MailTests : IClassFixture<Pop3Server>
 {
     readonly Pop3Server server;

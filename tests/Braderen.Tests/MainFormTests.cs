@@ -7,7 +7,7 @@ using System.Windows.Forms;
 using Braderen;
 using Xunit;
 
-/// <summary>The jobs of the main window, run through its handlers as a user's clicks run them.</summary>
+/// <summary>What the main window does, run through its handlers as a user's clicks run them.</summary>
 public class MainFormTests
 {
     static TextBox Text(MainForm m) { return Ui.Ctl<TextBox>(m, "textBox1"); }

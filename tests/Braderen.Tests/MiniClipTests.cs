@@ -9,7 +9,7 @@ using Xunit;
 using MiniForm = mini::MiniBraderen.Form1;
 using ClipForm = clip::Braderen.ClipBraderen;
 
-/// <summary>MiniBraderen (001) and ClipBraderen (002) as their Main creates them.</summary>
+/// <summary>MiniBraderen and ClipBraderen as their Main creates them.</summary>
 public class MiniClipTests
 {
     static string Records()

@@ -5,12 +5,12 @@ using System.Windows.Forms;
 using Xunit;
 using V = BraderenViewer;
 
-/// <summary>The viewer's data classes (004) reading what the main program's classes (003) wrote.</summary>
+/// <summary>The viewer's data classes reading what the main program's classes wrote.</summary>
 public class ViewerTests
 {
     const string Key = "2026/06/15 10:00:00";
 
-    /// <summary>Entries with a folder and points, a period and a profile, written by 003.</summary>
+    /// <summary>Entries with a folder and points, a period and a profile, written by the main program.</summary>
     static void Write()
     {
         Ui.Reset();
