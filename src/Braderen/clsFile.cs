@@ -52,7 +52,7 @@ namespace Braderen
 			for(int i=0;i<ary.Count;i++){
 				string str=(string)ary[i];
 				len=len+4;
-				len=len + enc.GetByteCount((string)str);
+				len=len + enc.GetByteCount(str);
 			}
 			byte[] bt=new byte[len];
 			len=0;
@@ -61,16 +61,16 @@ namespace Braderen
 			Array.Copy(qq,0,bt,len,4);
 			len=len+4;
 			qq = enc.GetBytes(psword);
-			Array.Copy(qq,0,(Array)bt,len,len0);
+			Array.Copy(qq,0,bt,len,len0);
 			len=len+len0;
 			for(int i=0;i<ary.Count;i++){
 				string str=(string)ary[i];
 				len0=enc.GetByteCount(str);
 				qq = BitConverter.GetBytes(len0);
-				Array.Copy(qq,0,(Array)bt,len,4);
+				Array.Copy(qq,0,bt,len,4);
 				len=len+4;
 				qq = enc.GetBytes(str);
-				Array.Copy(qq,0,(Array)bt,len,(int)len0);
+				Array.Copy(qq,0,bt,len,len0);
 				len=len+ len0;
 			}
 			bt=chgb2(bt);
@@ -99,7 +99,7 @@ namespace Braderen
 				qq = BitConverter.GetBytes(len0);
 				Array.Copy(qq,0,bt,len,4);
 				len=len+4;
-				Array.Copy(str,0,bt,len,(int)len0);
+				Array.Copy(str,0,bt,len,len0);
 				len=len+ len0;
 			}
 			bt=chgb2(bt);

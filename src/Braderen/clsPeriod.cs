@@ -79,7 +79,7 @@ namespace Braderen
 			Hashtable htBoss2=(Hashtable)htBoss[str1.Substring(0,4)];
 			if(htBoss2==null)
 				htBoss[str1.Substring(0,4)]=readH(str1.Substring(0,4),pawd);
-			((Hashtable)htBoss[((string)str1.Substring(0,4))])[str1+str2]=str4;
+			((Hashtable)htBoss[str1.Substring(0,4)])[str1+str2]=str4;
 			save(str1,null);
 			
 		}

@@ -100,7 +100,7 @@ namespace BraderenViewer
 
             spWidth = getInt(cnt++, 232);
 
-            sortMessage = getInt(cnt++, (int)0);
+            sortMessage = getInt(cnt++, 0);
 
             htmlTitle = getStr(cnt++, "");
             htmlBack = getStr(cnt++, "");

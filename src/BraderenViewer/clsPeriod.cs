@@ -196,8 +196,8 @@ namespace BraderenViewer
 					ListViewItem lvi = new ListViewItem(cnt.ToString());
 					lvi.SubItems.Add((string)FromDate[cnt]);
 					lvi.SubItems.Add((string)ToDate[cnt]);
-					lvi.SubItems.Add((string)strString[cnt].ToString());
-					lvi.SubItems.Add((string)cnt.ToString());
+					lvi.SubItems.Add(strString[cnt].ToString());
+					lvi.SubItems.Add(cnt.ToString());
                     listView1.Items.Add(lvi);
 				}
 			}
@@ -215,7 +215,7 @@ namespace BraderenViewer
 			cmb.Items.Add("");
 			// Adds the labels in reverse, down to index 0.
 			for(int cnt = strString.Count-1; cnt >= 0; cnt --){
-				cmb.Items.Add((string)strString[cnt].ToString());
+				cmb.Items.Add(strString[cnt].ToString());
 			}
 		}
 

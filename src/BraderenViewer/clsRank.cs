@@ -134,7 +134,7 @@ namespace BraderenViewer
 		public void delete(string text,string dt){
 			if(valueR.Contains(text)){
 				string str = ((string)fileR[valueR.IndexOf(text)]).Substring(0,6);
-				if(str != null && hsdata.ContainsKey((object)str)){
+				if(str != null && hsdata.ContainsKey(str)){
 					util.delSlash(ref dt);
 					ArrayList ary = (ArrayList)hsdata[str];
 					if(ary.Contains(dt)){
