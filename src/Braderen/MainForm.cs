@@ -2277,13 +2277,11 @@ namespace Braderen
 			//メッセージがあれば読んでみる
 			int idx = clsL.isMessege();
 			if(idx >=0){
-				DialogResult dr = DialogResult.Yes;
-				dr = MessageBox.Show("メッセージが届いています。取り込みますか？","メッセージ",MessageBoxButtons.YesNo ,MessageBoxIcon.Question );
+				DialogResult dr = MessageBox.Show("メッセージが届いています。取り込みますか？","メッセージ",MessageBoxButtons.YesNo ,MessageBoxIcon.Question );
 				if(dr == DialogResult.Yes){
 					this.Text = System.DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss");
 
-					string bu="";
-					bu = clsL.getDelString(idx);
+					string bu = clsL.getDelString(idx);
 					clsL.setLink(idx, this.Text);
 					idx = clsL.isMessege();
 					while(idx>=0){

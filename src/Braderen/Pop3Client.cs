@@ -20,7 +20,7 @@ namespace Braderen
             clsI = clsii;
             clsD = clsdd;
             // This uses plain POP3 on port 110 with the server, user and password from clsI.
-            string[] mails = Receive(clsI.pop3Server, 110, clsI.pop3User, clsI.pop3Pass);
+            Receive(clsI.pop3Server, 110, clsI.pop3User, clsI.pop3Pass);
         }
         void Console_Write(string str)
         {

@@ -114,13 +114,10 @@ namespace Braderen
 			DeleteImg(str, -1);
 		}
 		public void setData(string str,string str1,string ch,string rank1,string rank2,string hee){
-			string ret=" ";
 			int int_rank2=0;
 			try{
 				int_rank2=Int32.Parse(rank2);
-			}catch{
-				ret=rank2;
-			}
+			}catch{}
 			int hee_int=0;
 			try{
 				hee_int=Int32.Parse(hee);

@@ -142,8 +142,6 @@ namespace Braderen
 		public int isMessege()
 		{
 			DateTime today_date=DateTime.Now;
-			string str=today_date.ToString("yyyy/MM/dd HH:mm:ss");
-
 			for(int i=0;i<FromDate.Count;i++)
 			{
 				// Only links with text count, and only once the ToDate time, parsed as yyyy/MM/dd
@@ -171,7 +169,6 @@ namespace Braderen
 		}
 		public void setLink(int i,string str)
 		{
-			string buf=strString[i].ToString();
 			ToDate.Insert(i+1,str);
 			ToDate.RemoveAt(i);
 		}

@@ -205,7 +205,6 @@ namespace Braderen
 		public void delete(string inkey)
 		{
 			string key=inkey.Substring(6);
-			string gr=inkey.Substring(0,6);
 			loadMemo(inkey);
 
 			int cnt=0;

@@ -132,7 +132,6 @@ namespace BraderenViewer
 		}
 		public void delete(string inkey){
 			string key2 = inkey.Substring(6);
-			string key1 = inkey.Substring(0,6);
 			this.loadMemo(inkey);
 			int cnt = 0;
 			//プロフィール共通

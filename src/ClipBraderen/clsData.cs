@@ -114,8 +114,7 @@ namespace Braderen
             int now = int.Parse(str);
             now /= 100;
 
-            int nextTM = this.getNextMon(now, 1);
-            string nextMon = (nextTM).ToString();
+            string nextMon = this.getNextMon(now, 1).ToString();
             string befrMon = this.getNextMon(now, -1).ToString();
 
             ArrayList aryRet = new ArrayList();

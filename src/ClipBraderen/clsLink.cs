@@ -131,7 +131,6 @@ namespace Braderen
         public int isMessege()
         {
             DateTime dt = DateTime.Now;
-            string toDay = dt.ToString("yyyy/MM/dd HH:mm:ss");
 
             for (int i = 0; i < FromDate.Count; i++)
             {
@@ -159,7 +158,6 @@ namespace Braderen
 
         public void setLink(int i, string str)
         {
-            string strTmp = strString[i].ToString();
             ToDate.Insert(i + 1, str);
             ToDate.RemoveAt(i);
         }

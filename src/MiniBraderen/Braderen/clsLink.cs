@@ -111,7 +111,6 @@ namespace Braderen
 		public int isMessege()
 		{
 			DateTime now = DateTime.Now;
-			string nowDateT = now.ToString("yyyy/MM/dd HH:mm:ss");
 			for (int i = 0; i < FromDate.Count; i++)
 			{
 				// メッセージがリンクを見たかどうか
@@ -137,7 +136,6 @@ namespace Braderen
 		}
 		public void setLink(int i, string str)
 		{
-			strString[i].ToString();
 			ToDate.Insert(i + 1, str);
 			ToDate.RemoveAt(i);
 		}
