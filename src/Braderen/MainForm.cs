@@ -77,7 +77,7 @@ namespace Braderen
 		ArrayList monList = new ArrayList();
 		
 		/// <summary>
-		/// Stays 0 until MainFormLoad finishes. Detail_FormClosing returns early while it is 0, so
+		/// Stays 0 until MainFormLoad finishes. Detail_Changed returns early while it is 0, so
 		/// filling the hour boxes during load does not rebuild the list.
 		/// </summary>
 		int intt =0;
@@ -146,15 +146,15 @@ namespace Braderen
 		/// <summary>
 		/// ファイル検索と判断
 		/// </summary>
-		/// <param name="clsI_strImport"></param>
+		/// <param name="importDir"></param>
 		/// <param name="isfiledate"></param>
 		//---------------------------------------------
-		public void exeImport(string clsI_strImport,bool isfiledate)
+		public void exeImport(string importDir,bool isfiledate)
 		{
 			// A missing folder is skipped silently.
-			if(Directory.Exists(clsI_strImport)){
+			if(Directory.Exists(importDir)){
 				
-				string[] files = Directory.GetFiles(clsI_strImport);
+				string[] files = Directory.GetFiles(importDir);
 				foreach (string file in files){
 					string ex = Path.GetExtension(file).ToLower();
 					// .dt files are deleted without being read.
@@ -165,7 +165,7 @@ namespace Braderen
 						monmon mon = new monmon(Path.GetFileName(file));
 						// A .dat file is taken only if its password matches the diary's. Otherwise
 						// it is left in place and reported, so it is tried again on every start.
-						string pass = mon.getPassword(clsI_strImport);
+						string pass = mon.getPassword(importDir);
 						if(clsD.getPassword() == pass){
 							// The month is set before the records are added, so each record lands
 							// in that month.
@@ -900,7 +900,7 @@ namespace Braderen
 			this.checkedListBox2.Name = "checkedListBox2";
 			this.checkedListBox2.Size = new System.Drawing.Size(74, 102);
 			this.checkedListBox2.TabIndex = 8;
-			this.checkedListBox2.SelectedValueChanged += new System.EventHandler(this.Detail_FormClosing);
+			this.checkedListBox2.SelectedValueChanged += new System.EventHandler(this.Detail_Changed);
 			// 
 			// textBox2
 			// 
@@ -908,7 +908,7 @@ namespace Braderen
 			this.textBox2.Name = "textBox2";
 			this.textBox2.Size = new System.Drawing.Size(80, 19);
 			this.textBox2.TabIndex = 6;
-			this.textBox2.TextChanged += new System.EventHandler(this.Detail_FormClosing);
+			this.textBox2.TextChanged += new System.EventHandler(this.Detail_Changed);
 			// 
 			// textBox3
 			// 
@@ -916,7 +916,7 @@ namespace Braderen
 			this.textBox3.Name = "textBox3";
 			this.textBox3.Size = new System.Drawing.Size(57, 19);
 			this.textBox3.TabIndex = 5;
-			this.textBox3.TextChanged += new System.EventHandler(this.Detail_FormClosing);
+			this.textBox3.TextChanged += new System.EventHandler(this.Detail_Changed);
 			// 
 			// label1
 			// 
@@ -1187,7 +1187,7 @@ namespace Braderen
 				textBox2.Text = clsI.DT_To.ToString();
 				ChkFilter.Checked = clsI.isDetail;
 				// Called by hand so the enabled state of the hour and weekday controls follows the
-				// restored checkbox. Detail_FormClosing still returns early because intt is 0.
+				// restored checkbox. Detail_Changed still returns early because intt is 0.
 				this.ChkFilter_CheckedChanged(null,null);
 
 
@@ -1248,16 +1248,16 @@ namespace Braderen
 				checkedListBox2.SetItemChecked(5,false);
 				checkedListBox2.SetItemChecked(6,false);
 			}
-			this.Detail_FormClosing(sender,e);
+			this.Detail_Changed(sender,e);
 
 		}
 
 		/// <summary>
-		/// Despite its name, this applies the hour and weekday filter. It is wired to the hour
-		/// boxes, the weekday list and ChkFilter. Invalid input shows a message and leaves the old
+		/// Applies the hour and weekday filter. It is wired to the hour boxes, the weekday list
+		/// and ChkFilter. Invalid input shows a message and leaves the old
 		/// settings in place.
 		/// </summary>
-		void Detail_FormClosing(object sender, EventArgs e)
+		void Detail_Changed(object sender, EventArgs e)
 		{
 			if(intt == 0){
 				return;
@@ -1335,7 +1335,7 @@ namespace Braderen
 			textBox2.Enabled = ChkFilter.Checked;
 			button2.Enabled = ChkFilter.Checked;
 			checkedListBox2.Enabled = ChkFilter.Checked;
-			this.Detail_FormClosing(sender,e);
+			this.Detail_Changed(sender,e);
 		}
 		
 		/// ------------------------------------

@@ -36,12 +36,12 @@ namespace Braderen
                 string tmp = (string)ary[i];
                 if (tmp.EndsWith(".dat"))
                 {
-                    monmon dda = new monmon(tmp);
+                    monmon ddd = new monmon(tmp);
                     if (pawd == null)
                     {
-                        pawd = dda.getPassword(strDir);
+                        pawd = ddd.getPassword(strDir);
                     }
-                    DataList.Add(dda);
+                    DataList.Add(ddd);
                 }
             }
         }
@@ -120,18 +120,18 @@ namespace Braderen
             ArrayList aryRet = new ArrayList();
             for (int i = 0; i < DataList.Count; i++)
             {
-                monmon dda = (monmon)DataList[i];
-                if (dda.name == nextMon || dda.name == befrMon)
+                monmon ddd = (monmon)DataList[i];
+                if (ddd.name == nextMon || ddd.name == befrMon)
                 {
-                    if (dda.arywk == null)
+                    if (ddd.arywk == null)
                     {
-                        dda.read2(strDir);
+                        ddd.read2(strDir);
 
-                        if (dda.arywk != null)
+                        if (ddd.arywk != null)
                         {
-                            for (int k = 0; k < dda.arywk.Count; k++)
+                            for (int k = 0; k < ddd.arywk.Count; k++)
                             {
-                                aryRet.Add(dda.arywk[k]);
+                                aryRet.Add(ddd.arywk[k]);
                             }
                         }
                     }

@@ -21,9 +21,9 @@ namespace Braderen
 
         public string getPassword(string str)
         {
-            string dt = null;
-            ary = clsFile.read(Path.Combine(str, name + ".dat"), out dt);
-            return dt;
+            string pawd = null;
+            ary = clsFile.read(Path.Combine(str, name + ".dat"), out pawd);
+            return pawd;
         }
 
         public int states;
@@ -33,8 +33,8 @@ namespace Braderen
             if (states == 0)
             {
                 states = 1;
-                string dt = null;
-                ary = clsFile.read(Path.Combine(str, name + ".dat"), out dt);
+                string pawd = null;
+                ary = clsFile.read(Path.Combine(str, name + ".dat"), out pawd);
             }
         }
 
@@ -42,8 +42,8 @@ namespace Braderen
         {
             if (arywk == null)
             {
-                string dt = null;
-                arywk = clsFile.read(Path.Combine(str, name + ".dt"), out dt);
+                string pawd = null;
+                arywk = clsFile.read(Path.Combine(str, name + ".dt"), out pawd);
             }
         }
 

@@ -174,7 +174,7 @@ public class MainFormTests
         Ui.Ctl<CheckBox>(m, "ChkFilter").Checked = true;
         Assert.Equal(2, m.listView1.Items.Count);
         Ui.Ctl<CheckedListBox>(m, "checkedListBox2").SetItemChecked(0, false);
-        Ui.Call(m, "Detail_FormClosing", null, EventArgs.Empty);
+        Ui.Call(m, "Detail_Changed", null, EventArgs.Empty);
         Assert.Equal(new[] { "2026/01/05 08:00:00" }, Keys(m).ToArray());
         // A refused hour keeps the settings in force.
         Ui.Run(() => Ui.Ctl<TextBox>(m, "textBox3").Text = "30", Ui.Ok);

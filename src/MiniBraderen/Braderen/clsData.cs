@@ -108,8 +108,8 @@ namespace Braderen
 			i /= 100;
 			int to = getNextMon(i, 1);
 			int from = getNextMon(i, -1);
-			string strFrom = to.ToString();
-			string strTo = from.ToString();
+			string strTo = to.ToString();
+			string strFrom = from.ToString();
 			ArrayList ptc = new ArrayList();
 			for (int j = 0; j < this.DataList.Count; j++)
 			{
