@@ -1254,8 +1254,7 @@ namespace Braderen
 
 		/// <summary>
 		/// Applies the hour and weekday filter. It is wired to the hour boxes, the weekday list
-		/// and ChkFilter. Invalid input shows a message and leaves the old
-		/// settings in place.
+		/// and ChkFilter. Invalid input shows a message and leaves the old settings in place.
 		/// </summary>
 		void Detail_Changed(object sender, EventArgs e)
 		{
